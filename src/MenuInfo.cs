@@ -1,0 +1,43 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// Main menu button handlers; each public method is wired to a UI button, so renaming one breaks
+/// the inspector binding.
+/// </summary>
+public class MenuInfo : MonoBehaviour
+{
+    [SerializeField] private GameObject infoPanel;
+
+    public void Play()
+    {
+        SceneManager.LoadScene("Play");
+    }
+
+    public void Exit()
+    {
+        Application.Quit();
+    }
+
+    public void OpenPanel()
+    {
+        infoPanel.SetActive(true);
+    }
+
+    public void ClosePanel()
+    {
+        infoPanel.SetActive(false);
+    }
+
+    public void Site()
+    {
+        // Process.Start opens the page through the OS shell, which works on desktop builds, not
+        // through Unity's Application.OpenURL.
+        System.Diagnostics.Process.Start("https://cardhelper.example/pomoshhnik-v-duraka#comment");
+    }
+
+    public void Donate()
+    {
+        System.Diagnostics.Process.Start("https://yoomoney.ru/fundraise/FUNDRAISE_ID");
+    }
+}
