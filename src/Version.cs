@@ -16,7 +16,7 @@ public class Version : MonoBehaviour
     [SerializeField] Button bt;
     bool newVersion;
     HttpClient httpClient;
-    const string url = "https://cardhelper.example/wp-content/themes/SiteTheme/programms/ver.json";
+    [SerializeField] string url = "https://cardhelper.example/wp-content/themes/SiteTheme/programms/ver.json";
 
     private void Start()
     {
@@ -39,8 +39,7 @@ public class Version : MonoBehaviour
                 // .Result blocks until the body is read; the response is already received at this
                 // point.
                 string dataInArrayJSON = response.Content.ReadAsStringAsync().Result;
-                // Captures only a single digit after "version", so "version": 12 yields 1.
-                Regex regex = new Regex(@"version\D*(\d)");
+                Regex regex = new Regex(@"version\D*(\d+)");
 
                 // When several matches exist, the last one decides newVersion.
                 foreach (Match match in regex.Matches(dataInArrayJSON))
