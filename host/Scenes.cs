@@ -143,10 +143,9 @@ public static class Scenes
                 deck.Add(card);
             }
         }
-        Wire(adaptive, "cards", cards, "players", players, "panelGame", panelGame, "opponentsPanel", opponents, "panelsCards", rows);
 
         GameObject panelButtons = New("PanelButtons", screen);
-        Wire(adaptive, "panelButtons", panelButtons);
+        Wire(adaptive, "cards", cards, "players", players, "panelButtons", panelButtons, "panelGame", panelGame, "opponentsPanel", opponents, "panelsCards", rows);
         Canvas my = New("MyCards", panelButtons).AddComponent<Canvas>();
         AddButton("My", panelButtons, cards.My);
         GameObject[] buttonOpponents = Enumerable.Range(1, 5).Select(i => AddButton("Opponent" + i, panelButtons, () => cards.Opponent(i)).gameObject).ToArray();
