@@ -58,7 +58,7 @@ public class Adaptive : MonoBehaviour
 
         // Space left above the game panel; used for wide screens (ratio above 1.3), otherwise a
         // fixed third of the height.
-        float b = height / 2 - (savePos + rtPanelButtons.rect.height);
+        float b = height / 2 - (savePos + rtPanelGame.rect.height / 2);
         if (ratio > 1.3f)
         {
             rtPlayers.sizeDelta = new Vector2(width, b);
@@ -135,7 +135,7 @@ public class Adaptive : MonoBehaviour
         RectTransform rt = cards.cards[0].GetComponent<RectTransform>();
         // Shifts the row blocks so a shortened deck stays centred; num is the count of cards
         // hidden per row.
-        posBlock = panelGame.transform.position.x - rt.rect.width * num / 2 - rt.rect.width / 2;
+        posBlock = -rt.rect.width * num / 2;
         Cards();
     }
 

@@ -31,13 +31,12 @@ public class MenuInfo : MonoBehaviour
 
     public void Site()
     {
-        // Process.Start opens the page through the OS shell, which works on desktop builds, not
-        // through Unity's Application.OpenURL.
-        System.Diagnostics.Process.Start("https://cardhelper.example/pomoshhnik-v-duraka#comment");
+        // Application.OpenURL opens the page in the browser on desktop and mobile builds alike.
+        Application.OpenURL("https://cardhelper.example/pomoshhnik-v-duraka#comment");
     }
 
     public void Donate()
     {
-        System.Diagnostics.Process.Start("https://yoomoney.ru/fundraise/FUNDRAISE_ID");
+        Application.OpenURL("https://yoomoney.ru/fundraise/FUNDRAISE_ID");
     }
 }

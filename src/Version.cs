@@ -32,7 +32,7 @@ public class Version : MonoBehaviour
         try
         {
             httpClient = new HttpClient();
-            HttpResponseMessage response = await httpClient.GetAsync(url);
+            using HttpResponseMessage response = await httpClient.GetAsync(url);
 
             if (response.StatusCode.ToString() == "OK")
             {
@@ -62,6 +62,7 @@ public class Version : MonoBehaviour
         catch
         {
         }
+        httpClient.Dispose();
         // Any failure leaves newVersion false, so offline users see the "latest version" text.
         UpdateTitle();
     }
@@ -79,6 +80,6 @@ public class Version : MonoBehaviour
 
     public void ButtonSaveFile()
     {
-        System.Diagnostics.Process.Start("https://cardhelper.example/wp-content/themes/SiteTheme/programms/DurakHelper.exe");
+        Application.OpenURL("https://cardhelper.example/wp-content/themes/SiteTheme/programms/DurakHelper.exe");
     }
 }

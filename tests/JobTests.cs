@@ -1,5 +1,4 @@
 using System;
-using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -91,11 +90,24 @@ public class JobTests
         Assert.True(quit);
     }
 
-    [Fact]
-    public void SiteAndDonateHandTheirAddressesToTheShell()
+    /// <summary>
+    /// Clicks the button and returns what it opened through Application.OpenURL.
+    /// </summary>
+    static string Opened(string button)
     {
-        Assert.Contains("'https://cardhelper.example/pomoshhnik-v-duraka#comment'", Assert.Throws<Win32Exception>(() => Scenes.Click("Site")).Message);
-        Assert.Contains("'https://yoomoney.ru/fundraise/FUNDRAISE_ID'", Assert.Throws<Win32Exception>(() => Scenes.Click("Donate")).Message);
+        StringWriter output = new StringWriter();
+        TextWriter console = Console.Out;
+        Console.SetOut(output);
+        Click(button);
+        Console.SetOut(console);
+        return output.ToString().Trim();
+    }
+
+    [Fact]
+    public void SiteAndDonateOpenTheirPages()
+    {
+        Assert.Equal("OpenURL https://cardhelper.example/pomoshhnik-v-duraka#comment", Opened("Site"));
+        Assert.Equal("OpenURL https://yoomoney.ru/fundraise/FUNDRAISE_ID", Opened("Donate"));
     }
 
     [Fact]
@@ -108,12 +120,7 @@ public class JobTests
         Assert.Null(Find("RatingPrompt"));
 
         Load("Menu");
-        StringWriter output = new StringWriter();
-        TextWriter console = Console.Out;
-        Console.SetOut(output);
-        Click("RatingYes");
-        Console.SetOut(console);
-        Assert.Equal("OpenURL market://details?id=com.example.cardhelper", output.ToString().Trim());
+        Assert.Equal("OpenURL market://details?id=com.example.cardhelper", Opened("RatingYes"));
         PlayerPrefs.SetInt("Rating", 1);
         Load("Menu");
         Assert.Null(Find("RatingPrompt"));
@@ -236,7 +243,7 @@ public class JobTests
         Assert.Null(Find("Download"));
         Assert.Equal("Есть новая версия!", CheckVersion(11));
         Assert.True(SpinWait.SpinUntil(() => Find("Download"), 5000));
-        Assert.Contains("/programms/DurakHelper.exe'", Assert.Throws<Win32Exception>(() => Scenes.Click("Download")).Message);
+        Assert.EndsWith("/programms/DurakHelper.exe", Opened("Download"));
 
         site.Stop();
         Assert.Equal("Это свежая версия!", CheckVersion(11));
