@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's UI, SceneManagement and Audio modules, not Unity itself: only the
+// Stand-in for the Unity engine's UI and SceneManagement modules, not Unity itself: only the
 // members that src/ and host/ call.
 using System;
 using System.Collections.Generic;
@@ -55,13 +55,5 @@ namespace UnityEngine.SceneManagement
             active = new Scene { name = scenesInBuild[sceneBuildIndex].name, buildIndex = sceneBuildIndex };
             scenesInBuild[sceneBuildIndex].build();
         }
-    }
-}
-
-namespace UnityEngine.Audio
-{
-    // StartPanel.cs names this namespace; nothing here uses audio.
-    internal sealed class AudioMixer
-    {
     }
 }
