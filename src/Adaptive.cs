@@ -31,7 +31,7 @@ public class Adaptive : MonoBehaviour
     }
     void Update()
     {
-        ratio = (float)Screen.width / (float)Screen.height;
+        ratio = (float)Screen.width / Screen.height;
         // Relayout only when the aspect ratio changes; saveRatio starts at 0, so the first frame
         // always lays out.
         if (saveRatio != ratio)
@@ -154,7 +154,7 @@ public class Adaptive : MonoBehaviour
                 // On narrow screens opponent cells shrink to card size / 1.2.
                 val = 1.2f;
             }
-            opponent.GetComponent<GridLayoutGroup>().cellSize = new Vector3(rtCard.rect.width / val, rtCard.rect.height / val);
+            opponent.GetComponent<GridLayoutGroup>().cellSize = new Vector2(rtCard.rect.width / val, rtCard.rect.height / val);
         }
         Players();
     }

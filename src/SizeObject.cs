@@ -16,7 +16,7 @@ public class SizeObject : MonoBehaviour
 
     void Update()
     {
-        ratio = (float)Screen.width / (float)Screen.height;
+        ratio = (float)Screen.width / Screen.height;
         if (saveRatio != ratio)
         {
             width = Screen.width;

@@ -30,8 +30,7 @@ public class StartPanel : MonoBehaviour
     {
         for (int i = 0; i < kozury.Length; i++)
         {
-            bool k = kozury[i].name != bt.name;
-            if (k)
+            if (kozury[i].name != bt.name)
             {
                 kozury[i].GetComponent<Image>().color = new Color(1f, 1f, 1f, 1f);
             }
@@ -84,8 +83,7 @@ public class StartPanel : MonoBehaviour
         cards.countPlayer = countPlayers;
         for (int i = 0; i < opponentsValue.Length; i++)
         {
-            bool k = opponentsValue[i].name != bt.name;
-            if (k)
+            if (opponentsValue[i].name != bt.name)
             {
                 opponentsValue[i].GetComponent<Image>().color = new Color(1f, 1f, 1f, 1f);
             }

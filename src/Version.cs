@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using System.Net;
 using System.Text.RegularExpressions;
 using System.Net.Http;
 
@@ -33,7 +34,7 @@ public class Version : MonoBehaviour
             httpClient = new HttpClient();
             using HttpResponseMessage response = await httpClient.GetAsync(url);
 
-            if (response.StatusCode.ToString() == "OK")
+            if (response.StatusCode == HttpStatusCode.OK)
             {
                 // .Result blocks until the body is read; the response is already received at this
                 // point.
@@ -43,8 +44,7 @@ public class Version : MonoBehaviour
                 // When several matches exist, the last one decides newVersion.
                 foreach (Match match in regex.Matches(dataInArrayJSON))
                 {
-                    GroupCollection groups = match.Groups;
-                    versionSite = int.Parse(groups[1].ToString());
+                    versionSite = int.Parse(match.Groups[1].Value);
                     if (version == versionSite)
                     {
                         newVersion = false;
