@@ -58,10 +58,10 @@ public class Adaptive : MonoBehaviour
 
         // Space left above the game panel; used for wide screens (ratio above 1.3), otherwise a
         // fixed third of the height.
-        float b = height / 2 - (savePos + rtPanelGame.rect.height / 2);
+        float spaceLeft = height / 2 - (savePos + rtPanelGame.rect.height / 2);
         if (ratio > 1.3f)
         {
-            rtPlayers.sizeDelta = new Vector2(width, b);
+            rtPlayers.sizeDelta = new Vector2(width, spaceLeft);
         }
         else
         {
@@ -103,7 +103,7 @@ public class Adaptive : MonoBehaviour
             h = rt.rect.height;
         }
 
-        float weight;
+        float cardWidth;
         foreach (Card card in cards.cards)
         {
             j++;
@@ -111,14 +111,14 @@ public class Adaptive : MonoBehaviour
             // : 1.7 card proportion from the row height.
             if (ratio <= 0.77)
             {
-                weight = w / 13;
+                cardWidth = w / 13;
             }
             else
             {
-                weight = h / 1.7f;
+                cardWidth = h / 1.7f;
             }
             rt = card.GetComponent<RectTransform>();
-            rt.sizeDelta = new Vector2(weight, h);
+            rt.sizeDelta = new Vector2(cardWidth, h);
             // Centres 13 cards per row; every 13th card resets x, starting the next row.
             rt.localPosition = new Vector2(-(rt.rect.width * 13 / 2 - rt.rect.width / 2) + x, 0);
             x += rt.rect.width;
