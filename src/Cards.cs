@@ -60,7 +60,7 @@ public class Cards : MonoBehaviour
                 // is moved instead of duplicating it.
                 if (!GameObject.Find(cards[i].name + "(Clone)"))
                 {
-                    Instantiate(cards[i].gameObject, new Vector2(0, 0), Quaternion.identity).transform.SetParent(canvas.transform, false);
+                    Instantiate(cards[i].gameObject, Vector2.zero, Quaternion.identity).transform.SetParent(canvas.transform, false);
                     cards[i].click = false;
                 }
                 else

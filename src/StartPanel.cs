@@ -32,7 +32,7 @@ public class StartPanel : MonoBehaviour
         {
             if (kozury[i].name != bt.name)
             {
-                kozury[i].GetComponent<Image>().color = new Color(1f, 1f, 1f, 1f);
+                kozury[i].GetComponent<Image>().color = Color.white;
             }
             else
             {
@@ -85,7 +85,7 @@ public class StartPanel : MonoBehaviour
         {
             if (opponentsValue[i].name != bt.name)
             {
-                opponentsValue[i].GetComponent<Image>().color = new Color(1f, 1f, 1f, 1f);
+                opponentsValue[i].GetComponent<Image>().color = Color.white;
             }
             else
             {

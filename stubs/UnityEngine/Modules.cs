@@ -8,7 +8,7 @@ namespace UnityEngine.UI
 {
     public sealed class Image : Component
     {
-        public Color color = new Color(1, 1, 1, 1);
+        public Color color = Color.white;
         public Sprite sprite;
     }
 
