@@ -19,7 +19,7 @@ using Xunit;
 /// </summary>
 public class JobTests
 {
-    static readonly Color white = new Color(1, 1, 1, 1), orange = new Color(1f, 0.681f, 0.319f, 1f);
+    static readonly Color orange = new Color(1f, 0.681f, 0.319f, 1f);
     static readonly Color blue = new Color(0.5518868f, 0.7419104f, 1, 1), red = new Color(1, 0.3335339f, 0.2783019f, 1);
 
     public JobTests()
@@ -156,13 +156,13 @@ public class JobTests
         Assert.NotNull(Find("TrumpStep"));
         Click("Hearts", "Spades");
         Assert.Equal(orange, ImageOf("Spades").color);
-        Assert.Equal(white, ImageOf("Hearts").color);
+        Assert.Equal(Color.white, ImageOf("Hearts").color);
 
         Click("Next", "36");
         Card[] cards = Find("Screen").GetComponent<Cards>().cards;
         Assert.Equal(16, cards.Count(card => card.GetComponent<Image>().color.a == 0));
         Assert.Equal(0, ImageOf("5D").color.a);
-        Assert.Equal(white, ImageOf("6D").color);
+        Assert.Equal(Color.white, ImageOf("6D").color);
 
         Click("Next", "4");
         Assert.Equal(3, Find("Screen").GetComponent<Cards>().countPlayer);
@@ -179,7 +179,7 @@ public class JobTests
         Assert.Null(Find("StartPanel"));
         Assert.Equal(new[] { "6H(Clone)", "7H(Clone)", "8H(Clone)", "9H(Clone)", "10H(Clone)", "AS(Clone)" }, ChildrenOf("MyCards"));
         Assert.Equal(blue, ImageOf("AS").color);
-        Assert.Equal(white, ImageOf("KS").color);
+        Assert.Equal(Color.white, ImageOf("KS").color);
         Assert.NotNull(Find("Opponent3"));
         Assert.Null(Find("Opponent4"));
         Assert.Null(Find("Player4"));
@@ -202,7 +202,7 @@ public class JobTests
         StartGame("6H", "7H", "8H", "9H", "10H", "AS");
         Click("AS", "Close", "AS");
         Assert.Equal("shirt", ImageOf("AS").sprite.name);
-        Assert.Equal(white, ImageOf("AS").color);
+        Assert.Equal(Color.white, ImageOf("AS").color);
         Assert.Null(Find("AS(Clone)"));
         Assert.Equal("6H", ImageOf("6H").sprite.name);
     }
